@@ -47,6 +47,15 @@ namespace BRARIBEX.BubbleHint
         private double m_dBubbleWidth = 430;
         private BRARIBEXLog m_log;
 
+        // WPF makes no field for a resource, and Begin() without a containing element resolves no TargetName
+        private Storyboard MainStoryboard {
+            get {
+                Storyboard sb = (Storyboard)Resources["MainStoryboard"];
+                Storyboard.SetTarget(sb, LayoutRoot);
+                return sb;
+            }
+        }
+
         public BRARIBEXBubbleHint(System.EventHandler PressedCallback) {
             if (PressedCallback != null) {
                 m_PressedCallback = PressedCallback;
