@@ -42,6 +42,7 @@ namespace BRARIBEX.BubbleHint
         private int m_nDefaultTextPadding = 16;
         private double m_dDefaultDeviceWidth = 480;
         private double m_dXPosPercent = 50;
+        private eIndexDirection m_eIndexDirection = eIndexDirection.DOWN;
         private double m_dYPosition;
         private ePostion m_emPos = ePostion.CENTER;
         private double m_dBubbleWidth = 430;
@@ -221,6 +222,7 @@ namespace BRARIBEX.BubbleHint
             eIndexDirection eDirection = eIndexDirection.DOWN) {
             
             m_dXPosPercent = dXPosPercent;
+            m_eIndexDirection = eDirection;
 
             if (eDirection == eIndexDirection.DOWN)
             {
@@ -238,6 +240,7 @@ namespace BRARIBEX.BubbleHint
         public void SetCallbackFunction(System.EventHandler PressedCallback) {
             if (PressedCallback != null) {
                 m_PressedCallback = PressedCallback;
+                m_bNoFadeOut = false;
             }
             else {
                 m_bNoFadeOut = true;
@@ -282,7 +285,7 @@ namespace BRARIBEX.BubbleHint
 
             //Update
             SetPosition(m_dYPosition, m_emPos, m_dBubbleWidth);
-            SetIndexPosition(m_dXPosPercent);
+            SetIndexPosition(m_dXPosPercent, m_eIndexDirection);
         }
 
         private void UserControl_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
