@@ -148,18 +148,18 @@ namespace BRARIBEX.BubbleHint
                 ImageHere_Pos.Y = dYPosition + dTotalHeight - ImageHere.ActualHeight;
 
                 tip_9_leftup_Pos.Y = dYPosition;
-                tip_9_leftmid_Pos.Y = dYPosition + (double)dTotalHeight/2;
-                tip_9_leftmid_Scale.ScaleY = dTotalHeight/(double)m_nDefaultBitmapLength;
+                tip_9_leftmid_Pos.Y = dYPosition + dTotalHeight/2;
+                tip_9_leftmid_Scale.ScaleY = dTotalHeight/m_nDefaultBitmapLength;
                 tip_9_leftdn_Pos.Y = dYPosition + dTotalHeight;
 
                 tip_9_midup_Pos.Y = dYPosition;
-                tip_9_midmid_Pos.Y = dYPosition + (double)dTotalHeight/2;
-                tip_9_midmid_Scale.ScaleY = dTotalHeight/(double)m_nDefaultBitmapLength;
+                tip_9_midmid_Pos.Y = dYPosition + dTotalHeight/2;
+                tip_9_midmid_Scale.ScaleY = dTotalHeight/m_nDefaultBitmapLength;
                 tip_9_middn_Pos.Y = dYPosition + dTotalHeight;
 
                 tip_9_rightup_Pos.Y = dYPosition;
-                tip_9_rightmid_Scale.ScaleY = dTotalHeight/(double)m_nDefaultBitmapLength;
-                tip_9_rightmid_Pos.Y = dYPosition + (double)dTotalHeight /2;
+                tip_9_rightmid_Scale.ScaleY = dTotalHeight/m_nDefaultBitmapLength;
+                tip_9_rightmid_Pos.Y = dYPosition + dTotalHeight /2;
                 tip_9_rightdn_Pos.Y = dYPosition + dTotalHeight;
 
                 tri_bubble_up_Pos.Y = dYPosition - 19;
@@ -171,18 +171,18 @@ namespace BRARIBEX.BubbleHint
                 ImageHere_Pos.Y = dYPosition - ImageHere.ActualHeight;
 
                 tip_9_leftup_Pos.Y = dYPosition - dTotalHeight;
-                tip_9_leftmid_Pos.Y = dYPosition - (double)(dTotalHeight/2);
-                tip_9_leftmid_Scale.ScaleY = dTotalHeight/(double)m_nDefaultBitmapLength;
+                tip_9_leftmid_Pos.Y = dYPosition - dTotalHeight/2;
+                tip_9_leftmid_Scale.ScaleY = dTotalHeight/m_nDefaultBitmapLength;
                 tip_9_leftdn_Pos.Y = dYPosition;
 
                 tip_9_midup_Pos.Y = dYPosition - dTotalHeight;
-                tip_9_midmid_Pos.Y = dYPosition - (double)(dTotalHeight/2);
-                tip_9_midmid_Scale.ScaleY = dTotalHeight/(double)m_nDefaultBitmapLength;
+                tip_9_midmid_Pos.Y = dYPosition - dTotalHeight/2;
+                tip_9_midmid_Scale.ScaleY = dTotalHeight/m_nDefaultBitmapLength;
                 tip_9_middn_Pos.Y = dYPosition;
 
                 tip_9_rightup_Pos.Y = dYPosition - dTotalHeight;
-                tip_9_rightmid_Scale.ScaleY = dTotalHeight/(double)m_nDefaultBitmapLength;
-                tip_9_rightmid_Pos.Y = dYPosition - (double)(dTotalHeight/2);
+                tip_9_rightmid_Scale.ScaleY = dTotalHeight/m_nDefaultBitmapLength;
+                tip_9_rightmid_Pos.Y = dYPosition - dTotalHeight/2;
                 tip_9_rightdn_Pos.Y = dYPosition;
 
                 tri_bubble_up_Pos.Y = dYPosition - dTotalHeight - 19;
@@ -190,26 +190,26 @@ namespace BRARIBEX.BubbleHint
             }
             else if (emPos == ePostion.CENTER)
             {//Layout : Center
-                TextHere_Pos.Y = dYPosition - (double)(dTotalHeight/2) + m_nDefaultTextPadding;
-                ImageHere_Pos.Y = dYPosition + (double)(dTotalHeight/2) - ImageHere.ActualHeight;
+                TextHere_Pos.Y = dYPosition - dTotalHeight/2 + m_nDefaultTextPadding;
+                ImageHere_Pos.Y = dYPosition + dTotalHeight/2 - ImageHere.ActualHeight;
 
-                tip_9_leftup_Pos.Y = dYPosition - (double)(dTotalHeight/2);
+                tip_9_leftup_Pos.Y = dYPosition - dTotalHeight/2;
                 tip_9_leftmid_Pos.Y = dYPosition;
-                tip_9_leftmid_Scale.ScaleY = dTotalHeight/(double)m_nDefaultBitmapLength;
-                tip_9_leftdn_Pos.Y = dYPosition + (double)(dTotalHeight/2);
+                tip_9_leftmid_Scale.ScaleY = dTotalHeight/m_nDefaultBitmapLength;
+                tip_9_leftdn_Pos.Y = dYPosition + dTotalHeight/2;
 
-                tip_9_midup_Pos.Y = dYPosition - (double)(dTotalHeight/2);
+                tip_9_midup_Pos.Y = dYPosition - dTotalHeight/2;
                 tip_9_midmid_Pos.Y = dYPosition;
-                tip_9_midmid_Scale.ScaleY = dTotalHeight/(double)m_nDefaultBitmapLength;
-                tip_9_middn_Pos.Y = dYPosition + (double)(dTotalHeight/2);
+                tip_9_midmid_Scale.ScaleY = dTotalHeight/m_nDefaultBitmapLength;
+                tip_9_middn_Pos.Y = dYPosition + dTotalHeight/2;
 
-                tip_9_rightup_Pos.Y = dYPosition - (double)(dTotalHeight/2);
-                tip_9_rightmid_Scale.ScaleY = dTotalHeight / (double)m_nDefaultBitmapLength;
+                tip_9_rightup_Pos.Y = dYPosition - dTotalHeight/2;
+                tip_9_rightmid_Scale.ScaleY = dTotalHeight / m_nDefaultBitmapLength;
                 tip_9_rightmid_Pos.Y = dYPosition;
-                tip_9_rightdn_Pos.Y = dYPosition + (double)(dTotalHeight/2);
+                tip_9_rightdn_Pos.Y = dYPosition + dTotalHeight/2;
 
-                tri_bubble_up_Pos.Y = dYPosition - (double)dTotalHeight/2 - 19;
-                tri_bubble_Pos.Y = dYPosition + (double)dTotalHeight/2;
+                tri_bubble_up_Pos.Y = dYPosition - dTotalHeight/2 - 19;
+                tri_bubble_Pos.Y = dYPosition + dTotalHeight/2;
             }
 
             if (m_animControl != null) {
