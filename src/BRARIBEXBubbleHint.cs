@@ -64,8 +64,7 @@ namespace BRARIBEX.BubbleHint
                 m_bNoFadeOut = true;
             }
             m_log = new BRARIBEXLog("BRARIBEXBubbleHint");
-            System.Reflection.Assembly a = System.Reflection.Assembly.GetExecutingAssembly();
-            m_log.Reg(a.FullName);
+            m_log.Reg(System.Reflection.Assembly.GetExecutingAssembly().FullName);
             InitializeComponent();
         }
 
