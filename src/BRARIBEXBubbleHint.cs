@@ -48,13 +48,9 @@ namespace BRARIBEX.BubbleHint
         private double m_dBubbleWidth = 430;
         private BRARIBEXLog m_log;
 
-        // WPF makes no field for a resource, and Begin() without a containing element resolves no TargetName
+        // WPF makes no field for a resource
         private Storyboard MainStoryboard {
-            get {
-                Storyboard sb = (Storyboard)Resources["MainStoryboard"];
-                Storyboard.SetTarget(sb, LayoutRoot);
-                return sb;
-            }
+            get { return (Storyboard)Resources["MainStoryboard"]; }
         }
 
         public BRARIBEXBubbleHint(System.EventHandler PressedCallback) {
@@ -66,6 +62,8 @@ namespace BRARIBEX.BubbleHint
             m_log = new BRARIBEXLog("BRARIBEXBubbleHint");
             m_log.Reg(System.Reflection.Assembly.GetExecutingAssembly().FullName);
             InitializeComponent();
+            // Begin() without a containing element resolves no TargetName
+            Storyboard.SetTarget(MainStoryboard, LayoutRoot);
         }
 
         public void SetContent(string strContent) {
